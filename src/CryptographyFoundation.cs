@@ -132,7 +132,12 @@ namespace Helper
 				memoryStream = new MemoryStream(secretTextBytes);
 				cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
 
-				int decryptedCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+				int decryptedCount = 0;
+				int readCount;
+				while ((readCount = cryptoStream.Read(plainTextBytes, decryptedCount, plainTextBytes.Length - decryptedCount)) > 0)
+				{
+					decryptedCount += readCount;
+				}
 				memoryStream.Close();
 				cryptoStream.Close();
 
